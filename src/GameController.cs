@@ -208,8 +208,8 @@ public class GameController : MonoBehaviour {
             }
         }
 
-        // The countdown only starts after the first dot is touched.
-        if (timerModeActivated && !firstTime) {
+        // The countdown only starts after the first dot is touched, and stops once the level is complete.
+        if (timerModeActivated && !firstTime && !GameObject.Find("LevelManager").GetComponent<LevelManager>().levelComplete) {
             
             timeLeft -= Time.deltaTime;
 

@@ -144,6 +144,21 @@ public class GameTests {
     }
 
     [Fact]
+    public void TimedModeStopsTheCountdownOnceTheLevelIsComplete() {
+
+        Program.Launch();
+        var level = Program.LayLevel(Triangle, "0-1 1-2 2-0", 20);
+
+        foreach (var point in new[] { "100 100", "300 100", "200 300", "100 100" }) {
+
+            Program.Play(point);
+        }
+
+        Assert.EndsWith("game over False, timer 00:19", Program.Play("wait 25"));
+        Assert.True(level.levelComplete);
+    }
+
+    [Fact]
     public void ShareSendsTheStoreLinkThroughAChooserAndRateOpensTheStorePage() {
 
         Program.Launch();
