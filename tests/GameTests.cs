@@ -61,10 +61,10 @@ public class GameTests {
     }
 
     [Fact]
-    public void TracingEveryLineCompletesTheLevel() {
+    public void TracingEveryLineCompletesTheLevelAndStopsTheCountdown() {
 
         var controller = Program.Launch();
-        var level = Program.LayLevel(Triangle, "0-1 1-2 2-0", 0);
+        var level = Program.LayLevel(Triangle, "0-1 1-2 2-0", 20);
 
         foreach (var point in new[] { "100 100", "300 100", "200 300", "100 100" }) {
 
@@ -78,6 +78,7 @@ public class GameTests {
         Assert.Equal(3, drawn.childCount);
         Assert.Equal(new Vector3(300, 100, 0), drawn.GetChild(0).GetComponent<LineRenderer>().GetPosition(1));
         Assert.Equal(new Vector3(200, 300, 0), drawn.GetChild(1).GetComponent<LineRenderer>().GetPosition(1));
+        Assert.EndsWith("game over False, timer 00:19", Program.Play("wait 25"));
     }
 
     [Fact]
@@ -141,21 +142,6 @@ public class GameTests {
         Assert.True(level.gameOver);
         Program.Play("300 100");
         Assert.Equal(0, level.countLines);
-    }
-
-    [Fact]
-    public void TimedModeStopsTheCountdownOnceTheLevelIsComplete() {
-
-        Program.Launch();
-        var level = Program.LayLevel(Triangle, "0-1 1-2 2-0", 20);
-
-        foreach (var point in new[] { "100 100", "300 100", "200 300", "100 100" }) {
-
-            Program.Play(point);
-        }
-
-        Assert.EndsWith("game over False, timer 00:19", Program.Play("wait 25"));
-        Assert.True(level.levelComplete);
     }
 
     [Fact]
