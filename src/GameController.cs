@@ -183,7 +183,7 @@ public class GameController : MonoBehaviour {
                         transform.GetComponent<AudioSource>().Play();
                     }
 
-                    var newLineObj = Instantiate(newLine, lineInitialPos, Quaternion.identity, GameObject.Find("NewLine").transform) as GameObject;
+                    var newLineObj = Instantiate(newLine, lineInitialPos, Quaternion.identity, GameObject.Find("NewLine").transform);
                     newLineObj.GetComponent<LineRenderer>().SetPosition(0, lineInitialPos);
                     newLineObj.GetComponent<LineRenderer>().SetPosition(1, lineFinalPos);
 

@@ -19,9 +19,9 @@ public class Object {
     /// Clones a game object under the parent at the position; each component but the transform is
     /// copied, so the clone shares no state with the original.
     /// </summary>
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) {
+    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object {
 
-        var source = (GameObject) original;
+        var source = original as GameObject;
         var clone = new GameObject(source.name + "(Clone)");
 
         foreach (var component in source.components.Skip(1)) {
@@ -33,7 +33,7 @@ public class Object {
 
         clone.transform.position = position;
         clone.transform.SetParent(parent);
-        return clone;
+        return clone as T;
     }
 
     /// <summary>
